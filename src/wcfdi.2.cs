@@ -328,7 +328,7 @@ public partial class wcfdi:ServicedComponent
 	            byte[] array = RSA.SignData(System.Text.Encoding.UTF8.GetBytes(mycadenaoriginal), "SHA256");
                 mycodesha	= GarraRia.WS.Seguridad.Generador.GetSHA256(mycadenaoriginal);
 	            mysealed = Convert.ToBase64String(array);
-	            hCertBase64	= extraexml(xml, "sello");
+	            hCertBase64	= extraexml(xml, "Sello");
 	            if(mysealed.Equals(hCertBase64)) valresult = true;
 	        } else {
 	        	mycerror	+= "La cadena original está vacía, verifique...";
