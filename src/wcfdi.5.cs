@@ -26,9 +26,9 @@ namespace garraRia
             StringBuilder mynewjpg = new StringBuilder( String.Format("{0}\\{1}.{2}", mydirectory,myfilename, "jpg"));
             StringBuilder mynewbmp = new StringBuilder();
 
-            System.Drawing.Image myimage = Image.FromFile(cfilebidimensional);
+            System.Drawing.Image myimage = Image.FromStream(new MemoryStream(File.ReadAllBytes(cfilebidimensional)));
             
-            myimage.Save(mynewjpg.ToString(), System.Drawing.Imaging.ImageFormat.Jpeg);
+            using (FileStream myjpg = File.Create(mynewjpg.ToString())) myimage.Save(myjpg, System.Drawing.Imaging.ImageFormat.Jpeg);
             myimage.Dispose();
             File.Delete(cfilebidimensional);
             cfilebidimensional = mynewjpg.ToString();

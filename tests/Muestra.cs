@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Xml;
 using Xunit;
 
@@ -23,6 +24,14 @@ namespace garraRia.Tests
 
         protected readonly wcfdi w = new wcfdi();
         readonly string carpeta = Path.Combine(Path.GetTempPath(), "wcfdi-" + Guid.NewGuid().ToString("N"));
+
+        static Muestra()
+        {
+            // The code appends "norvovo33.dll" to the base folder, which .NET ends with a separator; the test domain
+            // that xunit makes under Mono has none
+            var setup = typeof(AppDomain).GetProperty("SetupInformationNoCopy", BindingFlags.NonPublic | BindingFlags.Instance);
+            ((AppDomainSetup)setup.GetValue(AppDomain.CurrentDomain)).ApplicationBase = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/";
+        }
 
         protected Muestra()
         {
