@@ -707,13 +707,13 @@ namespace garraRia
             {
                 Timbra();
                 mytimbrado = (string.IsNullOrEmpty(myuuid) ? false : true);
-                if (!string.IsNullOrEmpty(mycerror))
-                {
-                    myerror = 55;
-                }
                 if (string.IsNullOrEmpty(myuuid))
                 {
                     myerror = 54;
+                }
+                if (!string.IsNullOrEmpty(mycerror))
+                {
+                    myerror = 55;
                 }
                 return myerror;
             }
