@@ -30,9 +30,7 @@ namespace garraRia
             AgregaAtributo(ref doc, ref nComprobante, "xsi:schemaLocation", "http://www.sat.gob.mx/cfd/3 http://www.sat.gob.mx/sitio_internet/cfd/3/cfdv33.xsd", "", "");
             AgregaAtributo(ref doc, ref nComprobante, "Version", "3.3", "", "");
             foreach (string atributo in new string[] { "Serie", "Folio", "Fecha", "FormaPago", "CondicionesDePago", "SubTotal", "Descuento", "Moneda", "TipoCambio", "Total", "TipoDeComprobante", "MetodoPago" })
-            {
-                if (!string.IsNullOrEmpty(finditem(atributo))) AgregaAtributo(ref doc, ref nComprobante, atributo, finditem(atributo), "", "");
-            }
+                AgregaAtributoDato(ref doc, ref nComprobante, atributo, finditem(atributo));
             AgregaAtributo(ref doc, ref nComprobante, "LugarExpedicion", (string.IsNullOrEmpty(finditem("LugarExpedicion")) ? mylugarexpedicion : finditem("LugarExpedicion")), "", "");
             AgregaAtributo(ref doc, ref nComprobante, "NoCertificado", checkconfigitem("nocertificado", true), "", "");
             AgregaAtributo(ref doc, ref nComprobante, "Certificado", checkconfigitem("certificado", true), "", "");
@@ -61,8 +59,8 @@ namespace garraRia
             }
             nComprobante.AppendChild(nConceptos);
 
-            if (!string.IsNullOrEmpty(finditem("TotalImpuestosRetenidos"))) AgregaAtributo(ref doc, ref nImpuestos, "TotalImpuestosRetenidos", finditem("TotalImpuestosRetenidos"), "", "");
-            if (!string.IsNullOrEmpty(finditem("TotalImpuestosTrasladados"))) AgregaAtributo(ref doc, ref nImpuestos, "TotalImpuestosTrasladados", finditem("TotalImpuestosTrasladados"), "", "");
+            AgregaAtributoDato(ref doc, ref nImpuestos, "TotalImpuestosRetenidos", finditem("TotalImpuestosRetenidos"));
+            AgregaAtributoDato(ref doc, ref nImpuestos, "TotalImpuestosTrasladados", finditem("TotalImpuestosTrasladados"));
             if (nRetenciones.HasChildNodes) nImpuestos.AppendChild(nRetenciones);
             if (nTraslados.HasChildNodes) nImpuestos.AppendChild(nTraslados);
             if (nImpuestos.HasChildNodes || nImpuestos.Attributes.Count > 0) nComprobante.AppendChild(nImpuestos);
@@ -87,10 +85,14 @@ namespace garraRia
             string[] campos = Regex.Split(datos, "<..>");
             XmlNode nodo = doc.CreateNode(XmlNodeType.Element, prefijo, nombre, namespaceURI);
             foreach (string atributo in atributos)
-            {
-                if (!string.IsNullOrEmpty(findinitem(campos, atributo))) AgregaAtributo(ref doc, ref nodo, atributo, findinitem(campos, atributo), "", "");
-            }
+                AgregaAtributoDato(ref doc, ref nodo, atributo, findinitem(campos, atributo));
             return nodo;
+        }
+
+        // Atributo escrito solo cuando trae valor
+        private void AgregaAtributoDato(ref XmlDocument doc, ref XmlNode node, string cattribute, string xdata)
+        {
+            if (!string.IsNullOrEmpty(xdata)) AgregaAtributo(ref doc, ref node, cattribute, xdata, "", "");
         }
     }
 }
