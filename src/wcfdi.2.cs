@@ -316,6 +316,8 @@ public partial class wcfdi:ServicedComponent
 
     	valresult	= false;
     	try {
+	        this.myxml	= xml;
+	        mypsw		= checkconfigitem("contrasenia", true);
 	        mycadenaoriginal = ConvertXML();
             
 	        if (!string.IsNullOrEmpty(mycadenaoriginal)) {

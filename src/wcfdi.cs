@@ -489,7 +489,7 @@ namespace garraRia
             AgregaAtributo(ref doc, ref nSubTotal, "importe", totales[3], "", "");
             nMabe.AppendChild(nSubTotal);
 
-            if (traslados.Length != 0)
+            if (cTraslados.Length != 0)
             {
                 nTraslados = doc.CreateNode(XmlNodeType.Element, "mabe", "Traslados", mynamespace);
                 i = 0;
@@ -507,7 +507,7 @@ namespace garraRia
                 nMabe.AppendChild(nTraslados);
             }
 
-            if (retenciones.Length != 0)
+            if (cRetenciones.Length != 0)
             {
                 nRetenciones = doc.CreateNode(XmlNodeType.Element, "mabe", "Retenciones", mynamespace);
                 i = 0;

@@ -60,14 +60,21 @@ namespace garraRia.Tests
         [Fact]
         public void Mabe()
         {
-            w.domabe("f.xml", "FACTURA<;>F100<;>2026-12-01<;>OC123<;>REF1<;><;>MXN<;><;><;>PROV9<;>PLANTA1<;><;><;><;>",
-                "A1<::>Tornillo<::>PZA<::>2<::>100.00<::><::>200.00<::><.>A2<::>Tuerca<::>PZA<::>1<::>0<::><::>0<::>",
-                "<;><;><;>200.00<;>232.00", "IVA<::>0.16<::>32.00", "ISR<::>0.10<::>20.00");
+            const string encabezado = "FACTURA<;>F100<;>2026-12-01<;>OC123<;>REF1<;><;>MXN<;><;><;>PROV9<;>PLANTA1<;><;><;><;>";
+            const string detalle = "A1<::>Tornillo<::>PZA<::>2<::>100.00<::><::>200.00<::><.>A2<::>Tuerca<::>PZA<::>1<::>0<::><::>0<::>";
+            w.domabe("f.xml", encabezado, detalle, "<;><;><;>200.00<;>232.00", "IVA<::>0.16<::>32.00", "ISR<::>0.10<::>20.00");
             Assert.Equal("", w.mycerror);
             Assert.Equal("F100", Atributo("xml/ADD-f.xml", "mabe:Factura", "folio"));
             Assert.Equal(2, Lee("xml/ADD-f.xml").GetElementsByTagName("mabe:Detalle").Count);
             Assert.Equal("32.00", Atributo("xml/ADD-f.xml", "mabe:Traslado", "importe"));
+            Assert.Equal("20.00", Atributo("xml/ADD-f.xml", "mabe:Retencion", "importe"));
             Assert.Equal("232.00", Atributo("xml/ADD-f.xml", "mabe:Total", "importe"));
+
+            // Without retenciones (the parameter's default) the node is left out
+            File.Delete(Ruta("xml/ADD-f.xml"));
+            w.domabe("f.xml", encabezado, detalle, "<;><;><;>200.00<;>232.00", "IVA<::>0.16<::>32.00");
+            Assert.Equal("32.00", Atributo("xml/ADD-f.xml", "mabe:Traslado", "importe"));
+            Assert.Equal(0, Lee("xml/ADD-f.xml").GetElementsByTagName("mabe:Retenciones").Count);
         }
     }
 }

@@ -113,8 +113,13 @@ namespace garraRia.Tests
             Assert.EndsWith("|002|Tasa|0.160000|32.00||", w.mycadenaoriginal);
             Assert.True(w.validaXml("s.xml"));
 
-            File.WriteAllText(Ruta("xml/s.xml"), File.ReadAllText(Ruta("xml/s.xml")).Replace("Total=\"232.00\"", "Total=\"999.00\""));
-            Assert.False(w.validaXml("s.xml"));
+            // A new object reads the cadena from the file it is given, not from the last job's
+            wcfdi otro = new wcfdi();
+            otro.initwcfdi();
+            Assert.True(otro.validaXml("s.xml"));
+            File.WriteAllText(Ruta("xml/s2.xml"), File.ReadAllText(Ruta("xml/s.xml")).Replace("Descripcion=\"Tuerca\"", "Descripcion=\"Clavo\""));
+            Assert.False(otro.validaXml("s2.xml"));
+            Assert.False(w.validaXml("s2.xml"));
         }
     }
 }
