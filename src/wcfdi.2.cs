@@ -51,11 +51,6 @@ public partial class wcfdi:ServicedComponent
             c = c + "&fe=" + mysealed.Substring(mysealed.Length - 8, 8); // ULTIMOS 8 
 
             FastQRCode(c, cfilebidimensional);
-            
-            if(lMessage == true) {
-    			mycerror += "Archivo creado:\n\r";
-    			mycerror += cfilebidimensional + "\n\r";
-            } //if(lMessage == true) 
 
             convertjpeg();
 		} //if(extraetimbre(this.myxml) == true)
@@ -67,6 +62,10 @@ public partial class wcfdi:ServicedComponent
 		if(!string.IsNullOrEmpty(mycerror)) {
 			myerror	= 72;
 		} //if(!string.IsNullOrEmpty(mycerror))
+		if(lMessage == true & myerror == 0) {
+			mycerror += "Archivo creado:\n\r";
+			mycerror += cfilebidimensional + "\n\r";
+		} //if(lMessage == true) 
 		return myerror;
     } //doextraetimbrexml
     
@@ -99,11 +98,6 @@ public partial class wcfdi:ServicedComponent
             c = c + "&fe=" + mysealed.Substring(mysealed.Length - 8, 8); // ULTIMOS 8 
 
             FastQRCode(c, cfilebidimensional);
-            
-            if(lMessage == true) {
-    			mycerror += "Archivo creado:\n\r";
-    			mycerror += cfilebidimensional + "\n\r";
-            } //if(lMessage == true) 
 
             convertjpeg();
 		} //if(extraetimbre32(this.myxml) == true)
@@ -115,6 +109,10 @@ public partial class wcfdi:ServicedComponent
 		if(!string.IsNullOrEmpty(mycerror)) {
 			myerror	= 72;
 		} //if(!string.IsNullOrEmpty(mycerror))
+		if(lMessage == true & myerror == 0) {
+			mycerror += "Archivo creado:\n\r";
+			mycerror += cfilebidimensional + "\n\r";
+		} //if(lMessage == true) 
 		return myerror;
     } //doextraetimbrexml32
 
@@ -585,7 +583,7 @@ public partial class wcfdi:ServicedComponent
 
     	clearValues();
 		this.myxml	= String.IsNullOrEmpty(myxml) ? cfilexml : myxml;
-		tempFile		= Path.GetDirectoryName(this.myxml) + "\\tempo.xml";
+		tempFile		= Path.GetDirectoryName((this.myxml.IndexOf("\\") > 0 ? "" : this.mypathxml) + this.myxml) + "\\tempo.xml";
 		if(!System.IO.File.Exists((this.myxml.IndexOf("\\") > 0 ? "" : this.mypathxml) + this.myxml)) {
 		   	myerror	= 73;
 		   	return myerror;
@@ -670,6 +668,7 @@ public partial class wcfdi:ServicedComponent
 		} catch (Exception e) { 
 			mycerror	+= e.Message;
 			mycerror	+= "\r\n";
+			myerror	= 105;
 		} //try/catch
 		return myerror;			
     } //doadicionacer

@@ -133,7 +133,7 @@ namespace garraRia
             string comprobante = ",serie,folio,fecha,formadepago,condicionesdepago,subtotal,tipocambio,moneda,total,metododepago,tipodecomprobante,lugarexpedicion,sello,version,nocertificado,certificado";
             string emisorydomicilio = ",rfc,nombre,regimen,e.calle,e.noexterior,e.colonia,e.localidad,e.municipio,e.estado,e.pais,e.codigopostal,ex.calle,ex.noexterior,ex.colonia,ex.localidad,ex.municipio,ex.estado,ex.pais,ex.codigopostal";
             string receptorydomicilio = ",rfc,nombre,regimen,r.calle,r.noexterior,r.colonia,r.localidad,r.municipio,r.estado,r.pais,r.codigopostal";
-            string timbre = ",uuid,fechatrimbrado,sellocfd,nocertificadosat,sellosat,rfcprovcertif";
+            string timbre = ",uuid,fechatimbrado,sellocfd,nocertificadosat,sellosat,rfcprovcertif";
             string impuestos = ",totalimpuestostrasladados,totalimpuestosretenidos";
             string datoextraido = "";
 
@@ -161,28 +161,28 @@ namespace garraRia
                         XmlNodeList datos = doc.GetElementsByTagName("cfdi:Comprobante");
                         XmlNodeList Emisor = ((XmlElement)datos[0]).GetElementsByTagName("cfdi:Emisor");
                         XmlNodeList Regimen = ((XmlElement)Emisor[0]).GetElementsByTagName("cfdi:Emisor");
-                        XmlNodeList EDomicilio = ((XmlElement)Emisor[0]).GetElementsByTagName("cfdi:Emisor");
-                        XmlNodeList ExpedidoEn = ((XmlElement)Emisor[0]).GetElementsByTagName("cfdi:Emisor");
+                        XmlNodeList EDomicilio = ((XmlElement)Emisor[0]).GetElementsByTagName("cfdi:DomicilioFiscal");
+                        XmlNodeList ExpedidoEn = ((XmlElement)Emisor[0]).GetElementsByTagName("cfdi:ExpedidoEn");
 
-                        datoextraido = ((XmlElement)Emisor[0]).GetAttribute(cItem);
+                        datoextraido = ((XmlElement)(cItem.ToLower().StartsWith("ex.") ? ExpedidoEn[0] : cItem.ToLower().StartsWith("e.") ? EDomicilio[0] : Emisor[0])).GetAttribute(cItem.Substring(cItem.IndexOf(".") + 1));
                     }
                     else if (receptorydomicilio.IndexOf(cItem.ToLower()) > 0)
                     {
                         XmlNodeList datos = doc.GetElementsByTagName("cfdi:Comprobante");
                         XmlNodeList Receptor = ((XmlElement)datos[0]).GetElementsByTagName("cfdi:Receptor");
                         XmlNodeList RDomicilio = ((XmlElement)Receptor[0]).GetElementsByTagName("cfdi:Domicilio");
-                        datoextraido = ((XmlElement)RDomicilio[0]).GetAttribute(cItem);
+                        datoextraido = ((XmlElement)RDomicilio[0]).GetAttribute(cItem.Substring(cItem.IndexOf(".") + 1));
                     }
                     else if (timbre.IndexOf(cItem.ToLower()) > 0)
                     {
                         XmlNodeList datos = doc.GetElementsByTagName("cfdi:Comprobante");
-                        XmlNodeList Complemento = ((XmlElement)datos[0]).GetElementsByTagName("cfdi:Timbre");
+                        XmlNodeList Complemento = ((XmlElement)datos[0]).GetElementsByTagName("tfd:TimbreFiscalDigital");
                         datoextraido = ((XmlElement)Complemento[0]).GetAttribute(cItem);
                     }
                     else if (impuestos.IndexOf(cItem.ToLower()) > 0)
                     {
                         XmlNodeList datos = doc.GetElementsByTagName("cfdi:Comprobante");
-                        XmlNodeList Impuestos = ((XmlElement)datos[0]).GetElementsByTagName("cfdi:Impuestos");
+                        XmlNodeList Impuestos = ((XmlElement)datos[0]).SelectNodes("cfdi:Impuestos", nsmgr);
                         datoextraido = ((XmlElement)Impuestos[0]).GetAttribute(cItem);
                     }
 
@@ -685,11 +685,8 @@ namespace garraRia
                         {
                             Token = GarraRia.WS.Seguridad.Generador.Token(this._RFC, this.INTEGRATOR_ID);
                         }
-                        else
-                        {
-                            this.mycerror += fex.Detail.Descripcion;
-                            this.mycerror += System.Environment.NewLine;
-                        }
+                        this.mycerror += fex.Detail.Descripcion;
+                        this.mycerror += System.Environment.NewLine;
                     }
                     catch (FaultException<SrvInvoices.FallaValidacion> fex)
                     {
@@ -703,7 +700,9 @@ namespace garraRia
                     }
                 }
 
-                
+                // Si el servicio no devolvió el comprobante, el respaldo vuelve a su nombre
+                if (!File.Exists((this.myxml.IndexOf("\\") > 0 ? "" : mypathxml) + this.myxml))
+                    File.Move(sbNewFullName.ToString(), (this.myxml.IndexOf("\\") > 0 ? "" : mypathxml) + this.myxml);
 
             }
         }

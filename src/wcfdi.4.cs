@@ -123,8 +123,7 @@ namespace garraRia
                 {
                     Token = GarraRia.WS.Seguridad.Generador.Token(_RFC, INTEGRATOR_ID);
                 }
-                else
-                {mycerror += eToken.Detail.Descripcion; mycerror += "\r\n";}
+                mycerror += eToken.Detail.Descripcion; mycerror += "\r\n";
             }
             catch (FaultException<FallaValidacion> y)
             {mycerror += y.Detail.Descripcion; mycerror += "\r\n";}
@@ -132,6 +131,9 @@ namespace garraRia
             {mycerror += e.Message; mycerror += "\r\n";}
             finally 
             {
+                // si no se guardó el timbrado, el respaldo vuelve a su nombre
+                if (!System.IO.File.Exists(documentoAValidar))
+                    System.IO.File.Move(xmlbak.ToString(), documentoAValidar);
                 ((IDisposable)proxy).Dispose();
             }
         }

@@ -26,11 +26,10 @@ namespace garraRia
             StringBuilder mynewjpg = new StringBuilder( String.Format("{0}\\{1}.{2}", mydirectory,myfilename, "jpg"));
             StringBuilder mynewbmp = new StringBuilder();
 
-            System.Drawing.Image myimage = Image.FromStream(new MemoryStream(File.ReadAllBytes(cfilebidimensional)));
-            
+            using (System.Drawing.Image myimage = Image.FromStream(new MemoryStream(File.ReadAllBytes(cfilebidimensional))))
             using (FileStream myjpg = File.Create(mynewjpg.ToString())) myimage.Save(myjpg, System.Drawing.Imaging.ImageFormat.Jpeg);
-            myimage.Dispose();
-            File.Delete(cfilebidimensional);
+            if (myextension.ToString() != ".JPG")
+                File.Delete(cfilebidimensional);
             cfilebidimensional = mynewjpg.ToString();
         }
 

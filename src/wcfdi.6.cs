@@ -82,7 +82,7 @@ namespace garraRia
         // Nodo con los atributos dados, tomados de campos separados como en domabe ("<::>")
         private XmlNode NodoCFDI(ref XmlDocument doc, string nombre, string datos, params string[] atributos)
         {
-            string[] campos = Regex.Split(datos, "<..>");
+            string[] campos = Regex.Split(datos, "<::>");
             XmlNode nodo = doc.CreateNode(XmlNodeType.Element, prefijo, nombre, namespaceURI);
             foreach (string atributo in atributos)
                 AgregaAtributoDato(ref doc, ref nodo, atributo, findinitem(campos, atributo));

@@ -194,7 +194,7 @@ namespace garraRia
             string mytotalimpuesto = "0";
             try
             {
-                mytotalimpuesto = extraexml(sanfile, "totalImpuestosRetenidos");
+                mytotalimpuesto = extraexml(sanfile, "TotalImpuestosRetenidos");
             }
             catch (Exception)
             {
@@ -452,7 +452,7 @@ namespace garraRia
             if (!string.IsNullOrEmpty(encabezado[14])) AgregaAtributo(ref doc, ref nEntrega, "codigoPostal", encabezado[14], "", "");
             nMabe.AppendChild(nEntrega);
 
-            if (detalle.Length != 0)
+            if (cDetalle.Length != 0)
             {
                 nDetalles = doc.CreateNode(XmlNodeType.Element, "mabe", "Detalles", mynamespace);
                 i = 0;

@@ -46,6 +46,11 @@ namespace garraRia.Tests
             Assert.Equal(2, conceptos.Count);
             Assert.Equal("0002", conceptos[1].Attributes["NUM_LINEA"].Value);
             Assert.Equal("Caja", conceptos[1].Attributes["UNIDAD_MEDIDA"].Value);
+
+            // The CFDI 3.3 retenciones total, not a Concepto's Impuestos
+            Escribe("r.xml", Cfdi.Replace("Importe='0'/>", "Importe='0'><cfdi:Impuestos/></cfdi:Concepto>").Replace("<cfdi:Impuestos T", "<cfdi:Impuestos TotalImpuestosRetenidos='20.00' T"));
+            w.dosanofi("r.xml", "OC-1", "PRV2", "cuentas@cliente.example");
+            Assert.Equal("20.00", Atributo("xml/ADD-r.xml", "header", "IMP_RETENCION"));
         }
 
         [Fact]
@@ -75,6 +80,12 @@ namespace garraRia.Tests
             w.domabe("f.xml", encabezado, detalle, "<;><;><;>200.00<;>232.00", "IVA<::>0.16<::>32.00");
             Assert.Equal("32.00", Atributo("xml/ADD-f.xml", "mabe:Traslado", "importe"));
             Assert.Equal(0, Lee("xml/ADD-f.xml").GetElementsByTagName("mabe:Retenciones").Count);
+
+            // Nor the Detalles without detalle
+            File.Delete(Ruta("xml/ADD-f.xml"));
+            w.domabe("f.xml", encabezado, "", "<;><;><;>200.00<;>232.00", "IVA<::>0.16<::>32.00");
+            Assert.Equal("232.00", Atributo("xml/ADD-f.xml", "mabe:Total", "importe"));
+            Assert.Equal(0, Lee("xml/ADD-f.xml").GetElementsByTagName("mabe:Detalles").Count);
         }
     }
 }

@@ -6,7 +6,6 @@ namespace garraRia.Tests
     // QR codes (qrcode.dll, here the stand-in libqrcode.so) and reading the stamp of a stamped CFDI
     public class QrTests : Muestra
     {
-        const string Timbre = "<cfdi:Complemento><tfd:TimbreFiscalDigital xmlns:tfd='http://www.sat.gob.mx/TimbreFiscalDigital' Version='1.1' UUID='6F3E2A10-4C5B-4D7E-9A8B-1C2D3E4F5A6B' FechaTimbrado='2026-12-01T10:05:00' RfcProvCertif='EPR070604AB8' SelloCFD='c2VsbG8gZGVsIGVtaXNvcg==ABCD1234' NoCertificadoSAT='20001000000300022323' SelloSAT='c2VsbG8gZGVsIFNBVA=='/></cfdi:Complemento></cfdi:Comprobante>";
         const string Verifica = "https://verificacfdi.facturaelectronica.sat.gob.mx/default.aspx?&id=6F3E2A10-4C5B-4D7E-9A8B-1C2D3E4F5A6B&re=AAA010101AAA&rr=XAXX010101000&tt=232.00&fe=ABCD1234";
 
         [Fact]
@@ -30,6 +29,10 @@ namespace garraRia.Tests
             Assert.EndsWith("q.jpg", w.cfilebidimensional);
             Assert.False(File.Exists(Ruta("bin/q.bmp")));
             Assert.Equal("Otra", QR("bin/q.jpg"));
+
+            // A file already named .jpg is written over, not deleted
+            w.doqrcodefast("Tercera", ".\\bin\\q.jpg");
+            Assert.Equal("Tercera", QR("bin/q.jpg"));
         }
 
         [Fact]
@@ -54,6 +57,10 @@ namespace garraRia.Tests
             Assert.Equal(GarraRia.WS.Seguridad.Generador.GetSHA256(w.mycadenaoriginal), w.mycodesha);
             Assert.Matches("^[0-9a-f]{64}$", w.mycodesha);
             Assert.Equal(Verifica, QR("bin/codebin.bmp"));
+
+            // The message asked for is no error
+            Assert.Equal(0, w.doextraetimbrexml("t.xml", true));
+            Assert.Contains("Archivo creado", w.mycerror);
 
             Assert.Equal(67, w.doextraetimbrexml("falta.xml"));
             Escribe("s.xml", Cfdi);

@@ -77,6 +77,11 @@ namespace garraRia.Tests
             Assert.StartsWith("MII", Atributo("xml/u.xml", "cfdi:Comprobante", "Certificado"));
             Assert.Equal("Tornillo de acero inoxidable ñ", Atributo("xml/u.xml", "cfdi:Concepto", "Descripcion"));
             Assert.False(File.Exists(Ruta("xml/tempo.xml")));
+
+            // A bare name is looked for in the xml folder, and so is its temporary copy
+            Escribe("b.xml", Cfdi);
+            Assert.Equal(0, w.utf8("b.xml"));
+            Assert.Equal(NoCertificado, Atributo("xml/b.xml", "cfdi:Comprobante", "NoCertificado"));
         }
 
         [Fact]
@@ -87,6 +92,10 @@ namespace garraRia.Tests
             Assert.Equal(0, w.doadicionacer("c.xml"));
             Assert.Equal(NoCertificado, Atributo("xml/c.xml", "cfdi:Comprobante", "NoCertificado"));
             Assert.Equal(w.doclientes()[12], Atributo("xml/c.xml", "cfdi:Comprobante", "Certificado"));
+
+            // A file without the attributes to fill is an error
+            Escribe("n.xml", Cfdi.Replace(" Certificado=''", ""));
+            Assert.Equal(105, w.doadicionacer("n.xml"));
         }
 
         [Fact]

@@ -36,6 +36,12 @@ namespace garraRia.Tests
 
             Assert.Equal(55, w.dotimbra("t.xml"));
             Assert.Contains("El documento está timbrado", w.mycerror);
+
+            // A CFDI that the service refuses (not sealed) keeps its name
+            Factura("n.xml");
+            Assert.Equal(55, w.dotimbra("n.xml"));
+            Assert.Contains("no está sellado", w.mycerror);
+            Assert.True(File.Exists(Ruta("xml/n.xml")));
         }
 
         [Fact]
@@ -55,6 +61,12 @@ namespace garraRia.Tests
             Assert.NotEqual("", Atributo("xml/o.xml", "cfdi:Comprobante", "Sello"));
             Assert.Equal("", Atributo("xml/ONLY_o.xml", "cfdi:Comprobante", "Sello"));
             Assert.Equal(61, w.dosellatimbra("o.xml"));
+
+            // A CFDI that the service refuses (stamped already) keeps its name
+            Escribe("v.xml", Cfdi.Replace("</cfdi:Comprobante>", Timbre));
+            Assert.Equal(61, w.dosellatimbra("v.xml"));
+            Assert.Contains("ya está timbrado", w.mycerror);
+            Assert.True(File.Exists(Ruta("xml/v.xml")));
 
             Factura("p.xml");
             Assert.Equal(59, w.dotrumpf("p.xml"));
