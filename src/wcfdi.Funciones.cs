@@ -26,7 +26,7 @@ namespace garraRia
             //Para que inicialice correctamente
             checkconfigitem("regimen");
             
-            bool mybrbool = false;
+            bool val = false;
             string mypath = "";
 
             if(string.IsNullOrEmpty(xml) )
@@ -64,8 +64,8 @@ namespace garraRia
             try
             {
 
-                XmlNode nTotal = mydoc.SelectSingleNode("cfdi:Comprobante", nsmgr);
-                this.totalroot = nTotal.Attributes["total"].InnerText;
+                XmlNode nComprobante = mydoc.SelectSingleNode("cfdi:Comprobante", nsmgr);
+                this.totalroot = nComprobante.Attributes["total"].InnerText;
                 if (this.totalroot.Contains("."))
                 {
                     string[] mysplit = this.totalroot.Split('.');
@@ -103,7 +103,7 @@ namespace garraRia
 
                 //Confirmación de Extracción
                 this.mytimbrado = true;
-                mybrbool = true;
+                val = true;
 
             }
             catch (Exception e)
@@ -125,7 +125,7 @@ namespace garraRia
             }
 
             mydoc = null;
-            return mybrbool;
+            return val;
         }
         private string extraexml(string xml = "", string cItem = "")       //Funcion que extrae informacion del xml de acuerdo a un item dado    
         {
@@ -200,7 +200,7 @@ namespace garraRia
         }
         private bool checkxmlrfc()      //Extraer RFC del XML
         {
-            bool mybrbool = false;
+            bool val = false;
             try
             {
                 XmlDocument doc = new XmlDocument();
@@ -213,7 +213,7 @@ namespace garraRia
                 {
                     XmlNode Emisor = doc.SelectSingleNode("cfdi:Comprobante/cfdi:Emisor", nsmgr);
                     this._RFC = Emisor.Attributes["Rfc"].InnerText;
-                    mybrbool = true;
+                    val = true;
                 }
                 catch (Exception e)
                 {
@@ -232,11 +232,11 @@ namespace garraRia
 
 
 
-            return mybrbool;
+            return val;
         }
         private bool checkxmlrfc32()      //Extraer RFC del Complemento Fiscal Digital de XML Versión 3.2
         {
-            bool mybrbool = false;
+            bool val = false;
 
             XmlDocument doc = new XmlDocument();
             doc.Load((this.myxml.IndexOf("\\") > 0 ? "" : mypathxml) + this.myxml);
@@ -248,7 +248,7 @@ namespace garraRia
             {
                 XmlNode Emisor = doc.SelectSingleNode("cfdi:Comprobante/cfdi:Emisor", nsmgr);
                 this._RFC = Emisor.Attributes["rfc"].InnerText;
-                mybrbool = true;
+                val = true;
             }
             catch (Exception e)
             {
@@ -259,7 +259,7 @@ namespace garraRia
             
             
 
-            return mybrbool;
+            return val;
         }
         private bool checkxmltimbrado()      //Extraer UUID del XML
         {
@@ -315,7 +315,7 @@ namespace garraRia
         }
         private bool checkxmlselladotimbrado()      //Funcion que checa que el xml ya este sellado y timbrado
         {
-            string uuid = "";
+            string sello = "";
             bool mycheck = true;
             XmlDocument doc = new XmlDocument();
             doc.Load((this.myxml.IndexOf("\\") > 0 ? "" : mypathxml) + this.myxml);
@@ -325,8 +325,8 @@ namespace garraRia
             try
             {
                 XmlNode _Cfdi = doc.SelectSingleNode("cfdi:Comprobante", nsmgr);
-                uuid = _Cfdi.Attributes["Sello"].InnerText;
-                if (string.IsNullOrEmpty(uuid))
+                sello = _Cfdi.Attributes["Sello"].InnerText;
+                if (string.IsNullOrEmpty(sello))
                     mycheck = false;
 
             }
@@ -616,7 +616,7 @@ namespace garraRia
             {
 
                 Random generador = new Random();
-                long intentos = generador.Next();
+                long transaccion = generador.Next();
                 string Token = GarraRia.WS.Seguridad.Generador.Token(this._RFC, this.INTEGRATOR_ID);
                 SrvInvoices.ComprobanteXML cfdi = new SrvInvoices.ComprobanteXML();
                 StringBuilder sbFilename = new StringBuilder(Path.GetFileName((this.myxml.IndexOf("\\") > 0 ? "" : mypathxml) + this.myxml));
@@ -632,13 +632,13 @@ namespace garraRia
                     reader.Close();
                 }
 
-                intentos = generador.Next();
+                transaccion = generador.Next();
                 using (SrvInvoices.ComprobantesClient cfdiClient = new SrvInvoices.ComprobantesClient())
                 {
                     try
                     {
-                        garraRia.SrvInvoices.AdvertenciasValidacion avisos = cfdiClient.SellaTimbraXML(ref cfdi, this._RFC, Token, ref intentos);
-                        this.mytoken = (int)intentos;
+                        garraRia.SrvInvoices.AdvertenciasValidacion avisos = cfdiClient.SellaTimbraXML(ref cfdi, this._RFC, Token, ref transaccion);
+                        this.mytoken = (int)transaccion;
                         this.mytokentimbrado = this.mytoken;
                         sbMergeComprobantes.Append(cfdi.DatosXML);
 
@@ -658,16 +658,16 @@ namespace garraRia
                                 nombreqrcode();
 
                                 //se crea el código bidimencional
-                                var _qr = "https://verificacfdi.facturaelectronica.sat.gob.mx/default.aspx?";
-                                _qr = _qr + "&id=" + this.myuuid;
-                                _qr = _qr + "&re=" + this.checkconfigitem("rfc");
-                                _qr = _qr + "&rr=" + this.receptorrfc;
-                                _qr = _qr + "&tt=" + this.totalroot;
-                                _qr = _qr + "&fe=" + this.mysealed.Substring(this.mysealed.Length - 8, 8);
+                                var cadenaqr = "https://verificacfdi.facturaelectronica.sat.gob.mx/default.aspx?";
+                                cadenaqr = cadenaqr + "&id=" + this.myuuid;
+                                cadenaqr = cadenaqr + "&re=" + this.checkconfigitem("rfc");
+                                cadenaqr = cadenaqr + "&rr=" + this.receptorrfc;
+                                cadenaqr = cadenaqr + "&tt=" + this.totalroot;
+                                cadenaqr = cadenaqr + "&fe=" + this.mysealed.Substring(this.mysealed.Length - 8, 8);
 
-                                this.myqrcode = _qr;
+                                this.myqrcode = cadenaqr;
 
-                                FastQRCode(_qr, this.cfilebidimensional);
+                                FastQRCode(cadenaqr, this.cfilebidimensional);
                                 convertjpeg();
                             }
 

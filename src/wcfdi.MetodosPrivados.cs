@@ -22,7 +22,7 @@ namespace garraRia
 
         private void Timbra()
         {
-            string passuuid;
+            string cadenaqr;
 
             // Timbra documento XML
             if (!myxailer)
@@ -40,8 +40,8 @@ namespace garraRia
             string Token = string.Empty;
 
             System.Random myrandom = new System.Random();
-            Int64 mynumber = myrandom.Next();
-            strerror = CrearToken(_RFC, mynumber, ref Token);
+            Int64 transaccion = myrandom.Next();
+            strerror = CrearToken(_RFC, transaccion, ref Token);
             if (!string.IsNullOrEmpty(strerror)) {
                 mycerror = mycerror + strerror + "\r\n";
                 return;
@@ -74,7 +74,7 @@ namespace garraRia
                 mycerror += "\r\n";
             }
             
-            mynumber = myrandom.Next();
+            transaccion = myrandom.Next();
 
             System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
 
@@ -82,10 +82,10 @@ namespace garraRia
             try
             {
                 // Realizar la llamada al método de timbrado
-                SrvTimbrado.AdvertenciasValidacion advertencias = proxy.TimbraXML(ref xmlComprobante, _RFC, Token, ref mynumber);
+                SrvTimbrado.AdvertenciasValidacion advertencias = proxy.TimbraXML(ref xmlComprobante, _RFC, Token, ref transaccion);
 
-                mytoken = (int)mynumber;
-                mytokentimbrado = (int)mynumber;
+                mytoken = (int)transaccion;
+                mytokentimbrado = (int)transaccion;
                 NewText.Append(xmlComprobante.DatosXML);
 
                 // guarda el archivo
@@ -102,15 +102,15 @@ namespace garraRia
                     {
                         nombreqrcode();
 
-                        passuuid = "https://verificacfdi.facturaelectronica.sat.gob.mx/default.aspx?";
-                        passuuid = passuuid + "&id=" + myuuid;
-                        passuuid = passuuid + "&re=" + checkconfigitem("rfc", true);
-                        passuuid = passuuid + "&rr=" + receptorrfc;
-                        passuuid = passuuid + "&tt=" + totalroot;
-                        passuuid = passuuid + "&fe=" + mysealed.Substring(mysealed.Length - 8, 8);
+                        cadenaqr = "https://verificacfdi.facturaelectronica.sat.gob.mx/default.aspx?";
+                        cadenaqr = cadenaqr + "&id=" + myuuid;
+                        cadenaqr = cadenaqr + "&re=" + checkconfigitem("rfc", true);
+                        cadenaqr = cadenaqr + "&rr=" + receptorrfc;
+                        cadenaqr = cadenaqr + "&tt=" + totalroot;
+                        cadenaqr = cadenaqr + "&fe=" + mysealed.Substring(mysealed.Length - 8, 8);
 
-                        myqrcode = passuuid;
-                        FastQRCode(passuuid, cfilebidimensional);
+                        myqrcode = cadenaqr;
+                        FastQRCode(cadenaqr, cfilebidimensional);
                         convertjpeg();
                     }
                 }
@@ -147,19 +147,19 @@ namespace garraRia
             }
 
             System.Random myrandom = new System.Random();
-            Int64 mynumber = myrandom.Next();
-            mynumber = myrandom.Next();
+            Int64 transaccion = myrandom.Next();
+            transaccion = myrandom.Next();
 
             string Sec_Token = string.Empty;
             Sec_Token = GarraRia.WS.Seguridad.Generador.Token(_RFC, INTEGRATOR_ID);
             // Cancelar (por WCF)
-            using (TimbradoClient pp = new TimbradoClient())
+            using (TimbradoClient proxy = new TimbradoClient())
             {
                 try
                 {
                     // Realizar la llamada al método de timbrado
-                    bool cancelacion = pp.CancelaTimbrado(_RFC, Sec_Token, ref mynumber, myuuid);
-                    if (cancelacion) {mytoken = (int)mynumber;}
+                    bool cancelacion = proxy.CancelaTimbrado(_RFC, Sec_Token, ref transaccion, myuuid);
+                    if (cancelacion) {mytoken = (int)transaccion;}
                     else {mycerror = mycerror + "No se pudo cancelar el UUID: [" + myuuid + "]"; mycerror += "\r\n";
                         mycerror += "Puede estar cancelado o Folio Fiscal incorrecto"; mycerror += "\r\n";}
                 }
@@ -175,19 +175,19 @@ namespace garraRia
             {return;}
 
             System.Random myrandom = new System.Random();
-            Int64 mynumber = myrandom.Next();
-            mynumber = myrandom.Next();
+            Int64 transaccion = myrandom.Next();
+            transaccion = myrandom.Next();
             string Sec_Token = string.Empty;
             Sec_Token = GarraRia.WS.Seguridad.Generador.Token(_RFC, INTEGRATOR_ID);
             // Cancelar (por WCF)
             
-            using (SrvRepository.RepositorioClient pp = new SrvRepository.RepositorioClient())
+            using (SrvRepository.RepositorioClient proxy = new SrvRepository.RepositorioClient())
             {
                 try
                 {
                     // Realizar la llamada al método de la cancelación de sello
-                    bool cancelacion = pp.CancelaComprobante(_RFC, Sec_Token, ref mynumber, myuuid);
-                    if (cancelacion) { mytoken = (int)mynumber; }
+                    bool cancelacion = proxy.CancelaComprobante(_RFC, Sec_Token, ref transaccion, myuuid);
+                    if (cancelacion) { mytoken = (int)transaccion; }
                     else { 
                         mycerror = mycerror + "No se pudo cancelar el UUID: [" + myuuid + "]"; mycerror += "\r\n";
                         mycerror += "Puede estar cancelado o Folio Fiscal incorrecto"; mycerror += "\r\n";
@@ -330,15 +330,15 @@ namespace garraRia
             {
                 string Sec_Token = string.Empty;
                 System.Random myrandom = new System.Random();
-                Int64 mynumber = myrandom.Next();
+                Int64 transaccion = myrandom.Next();
                 Sec_Token = GarraRia.WS.Seguridad.Generador.Token(_RFC, INTEGRATOR_ID);
                 try
                 {
                     using (SrvClients.ClientesClient proxy = new SrvClients.ClientesClient())
                     {
-                        SrvClients.CuentaEstatus cuentaestatus = proxy.EstatusCuenta(_RFC, Sec_Token, ref mynumber);
+                        SrvClients.CuentaEstatus cuentaestatus = proxy.EstatusCuenta(_RFC, Sec_Token, ref transaccion);
 
-                        mytoken = (int)mynumber;
+                        mytoken = (int)transaccion;
 
                         myestatusclientes[0] = cuentaestatus.TimbresAsignados.ToString();
                         myestatusclientes[1] = cuentaestatus.TimbresDisponibles.ToString();
@@ -371,17 +371,17 @@ namespace garraRia
             string Sec_Token = string.Empty;
             
             System.Random myrandom = new System.Random();
-            Int64 mynumber = myrandom.Next();
+            Int64 transaccion = myrandom.Next();
             Sec_Token = GarraRia.WS.Seguridad.Generador.Token(_RFC, INTEGRATOR_ID);
 
             // Consultar el estatus del comprobante (por WCF)
-            using (TimbradoClient pp = new TimbradoClient())
+            using (TimbradoClient proxy = new TimbradoClient())
             {
                 try
                 {
                     // Realizar la llamada al método de consulta de estatus
-                    ComprobanteEstatus estatusTimbrado = pp.EstatusTimbrado(_RFC, Sec_Token, ref mynumber, mytransactionid, myuuid);
-                    mytoken = (int)mynumber;
+                    ComprobanteEstatus estatusTimbrado = proxy.EstatusTimbrado(_RFC, Sec_Token, ref transaccion, mytransactionid, myuuid);
+                    mytoken = (int)transaccion;
 
                     myestatustimbrado[0] = estatusTimbrado.Codigo;
                     myestatustimbrado[1] = estatusTimbrado.Descripcion;
@@ -413,24 +413,24 @@ namespace garraRia
 
         private void ObtenerTimbrado(bool lOnly=false)
         {
-            string fcf="";
+            string cadenaqr="";
             string Sec_Token = string.Empty;
 
             System.Random myrandom = new System.Random();
-            Int64 mynumber = myrandom.Next();
+            Int64 transaccion = myrandom.Next();
 
-            myxml = "NORVOVO_" + mynumber.ToString() + myuuid + ".xml";
+            myxml = "NORVOVO_" + transaccion.ToString() + myuuid + ".xml";
             if (!string.IsNullOrEmpty(cfilexml))
                 myxml = cfilexml;
 
             Sec_Token = GarraRia.WS.Seguridad.Generador.Token(_RFC, INTEGRATOR_ID);
-            using (TimbradoClient pp = new TimbradoClient())
+            using (TimbradoClient proxy = new TimbradoClient())
             {
                 try
                 {
                     // Realizar la llamada al método de timbrado
-                    ComprobanteXML comprobanterecuperado = pp.ObtenerTimbrado(_RFC, Sec_Token, ref mynumber, mytransactionid, myuuid);
-                    mytoken = (int)mynumber;
+                    ComprobanteXML comprobanterecuperado = proxy.ObtenerTimbrado(_RFC, Sec_Token, ref transaccion, mytransactionid, myuuid);
+                    mytoken = (int)transaccion;
                     StringBuilder NewText = new StringBuilder();
 
                     myobtenertimbrado = comprobanterecuperado.DatosXML;
@@ -447,15 +447,15 @@ namespace garraRia
                             {
                                 nombreqrcode();
 
-                                fcf = "https://verificacfdi.facturaelectronica.sat.gob.mx/default.aspx?";
-                                fcf = fcf + "&id=" + myuuid;
-                                fcf = fcf + "&re=" + checkconfigitem("rfc", true);
-                                fcf = fcf + "&rr=" + receptorrfc;
-                                fcf = fcf + "&tt=" + totalroot;
-                                fcf = fcf + "&fe=" + mysealed.Substring(mysealed.Length - 8, 8);
+                                cadenaqr = "https://verificacfdi.facturaelectronica.sat.gob.mx/default.aspx?";
+                                cadenaqr = cadenaqr + "&id=" + myuuid;
+                                cadenaqr = cadenaqr + "&re=" + checkconfigitem("rfc", true);
+                                cadenaqr = cadenaqr + "&rr=" + receptorrfc;
+                                cadenaqr = cadenaqr + "&tt=" + totalroot;
+                                cadenaqr = cadenaqr + "&fe=" + mysealed.Substring(mysealed.Length - 8, 8);
 
-                                myqrcode = fcf;
-                                FastQRCode(fcf, cfilebidimensional);
+                                myqrcode = cadenaqr;
+                                FastQRCode(cadenaqr, cfilebidimensional);
                                 convertjpeg();
                             }
                         }

@@ -14,9 +14,9 @@ public partial class wcfdi:ServicedComponent
     // extracts the timbre from the xml file
     public int doextraetimbrexml(string myxml = "", bool lMessage = false)
     {
-    	string	    c;
+    	string	    cadenaqr;
 
-	    c = "";
+	    cadenaqr = "";
 	    if(!initproy) {
 	    	mycerror += "La clase no ha sido iniciada correctamente...\n\r";
 	    	return 1600;
@@ -43,14 +43,14 @@ public partial class wcfdi:ServicedComponent
 
 		if(extraetimbre(this.myxml) == true) {
 		    nombreqrcode();
-            c = "https://verificacfdi.facturaelectronica.sat.gob.mx/default.aspx?";  
-            c = c + "&id=" + myuuid;
-            c = c + "&re=" + checkconfigitem("rfc", true); //RFC EMISOR
-            c = c + "&rr=" + receptorrfc; //RFC RECEPTOR
-            c = c + "&tt=" + totalroot; //TOTAL DESDE XML
-            c = c + "&fe=" + mysealed.Substring(mysealed.Length - 8, 8); // ULTIMOS 8 
+            cadenaqr = "https://verificacfdi.facturaelectronica.sat.gob.mx/default.aspx?";  
+            cadenaqr = cadenaqr + "&id=" + myuuid;
+            cadenaqr = cadenaqr + "&re=" + checkconfigitem("rfc", true); //RFC EMISOR
+            cadenaqr = cadenaqr + "&rr=" + receptorrfc; //RFC RECEPTOR
+            cadenaqr = cadenaqr + "&tt=" + totalroot; //TOTAL DESDE XML
+            cadenaqr = cadenaqr + "&fe=" + mysealed.Substring(mysealed.Length - 8, 8); // ULTIMOS 8 
 
-            FastQRCode(c, cfilebidimensional);
+            FastQRCode(cadenaqr, cfilebidimensional);
 
             convertjpeg();
 		} //if(extraetimbre(this.myxml) == true)
@@ -71,9 +71,9 @@ public partial class wcfdi:ServicedComponent
     
     public int doextraetimbrexml32(string myxml = "", bool lMessage = false)
     {
-    	string	    c;
+    	string	    cadenaqr;
 
-	    c = "";
+	    cadenaqr = "";
 	    if(!initproy) {
 	    	mycerror += "La clase no ha sido iniciada correctamente...\n\r";
 	    	return 1600;
@@ -90,14 +90,14 @@ public partial class wcfdi:ServicedComponent
 
 		if(extraetimbre32(this.myxml) == true) {
 		    nombreqrcode();
-            c = "https://verificacfdi.facturaelectronica.sat.gob.mx/default.aspx?";  
-            c = c + "&id=" + myuuid;
-            c = c + "&re=" + checkconfigitem("rfc", true); //RFC EMISOR
-            c = c + "&rr=" + receptorrfc; //RFC RECEPTOR
-            c = c + "&tt=" + totalroot; //TOTAL DESDE XML
-            c = c + "&fe=" + mysealed.Substring(mysealed.Length - 8, 8); // ULTIMOS 8 
+            cadenaqr = "https://verificacfdi.facturaelectronica.sat.gob.mx/default.aspx?";  
+            cadenaqr = cadenaqr + "&id=" + myuuid;
+            cadenaqr = cadenaqr + "&re=" + checkconfigitem("rfc", true); //RFC EMISOR
+            cadenaqr = cadenaqr + "&rr=" + receptorrfc; //RFC RECEPTOR
+            cadenaqr = cadenaqr + "&tt=" + totalroot; //TOTAL DESDE XML
+            cadenaqr = cadenaqr + "&fe=" + mysealed.Substring(mysealed.Length - 8, 8); // ULTIMOS 8 
 
-            FastQRCode(c, cfilebidimensional);
+            FastQRCode(cadenaqr, cfilebidimensional);
 
             convertjpeg();
 		} //if(extraetimbre32(this.myxml) == true)
@@ -310,7 +310,7 @@ public partial class wcfdi:ServicedComponent
     	if(String.IsNullOrEmpty(xml)) return false;
 
     	Boolean 		valresult;
-    	string			hCertBase64;
+    	string			hSello;
 
     	valresult	= false;
     	try {
@@ -328,8 +328,8 @@ public partial class wcfdi:ServicedComponent
 	            byte[] array = RSA.SignData(System.Text.Encoding.UTF8.GetBytes(mycadenaoriginal), "SHA256");
                 mycodesha	= GarraRia.WS.Seguridad.Generador.GetSHA256(mycadenaoriginal);
 	            mysealed = Convert.ToBase64String(array);
-	            hCertBase64	= extraexml(xml, "Sello");
-	            if(mysealed.Equals(hCertBase64)) valresult = true;
+	            hSello	= extraexml(xml, "Sello");
+	            if(mysealed.Equals(hSello)) valresult = true;
 	        } else {
 	        	mycerror	+= "La cadena original está vacía, verifique...";
 	        	mycerror	+= "\r\n";
@@ -503,7 +503,7 @@ public partial class wcfdi:ServicedComponent
 	    } //if(checkconfigitem("serial", true)...)
 	    
 	    clearValues();
-		strArray 		= xmlgenerales.Split("|".ToCharArray());
+		aGenerales 		= xmlgenerales.Split("|".ToCharArray());
 		prefijo 		= "cfdi";
 		_RFC = checkconfigitem("rfc", true);
 		if(string.IsNullOrEmpty(_RFC)) {
@@ -658,9 +658,9 @@ public partial class wcfdi:ServicedComponent
 			xmlDoc.XmlResolver = null;
 			xmlDoc.Load((this.myxml.IndexOf("\\") > 0 ? "" : this.mypathxml) + this.myxml);
 
-			XmlNamespaceManager xlmName = new XmlNamespaceManager(xmlDoc.NameTable);
-			xlmName.AddNamespace("cfdi", namespaceURI);
-			XmlNode Comprobante 	= xmlDoc.SelectSingleNode("cfdi:Comprobante", xlmName);
+			XmlNamespaceManager nsmgr = new XmlNamespaceManager(xmlDoc.NameTable);
+			nsmgr.AddNamespace("cfdi", namespaceURI);
+			XmlNode Comprobante 	= xmlDoc.SelectSingleNode("cfdi:Comprobante", nsmgr);
 
 			Comprobante.Attributes["Certificado"].Value		= checkconfigitem("certificado", true);
 			Comprobante.Attributes["NoCertificado"].Value	= checkconfigitem("nocertificado", true);
@@ -701,13 +701,13 @@ public partial class wcfdi:ServicedComponent
     private string finditem(string cfinding)
     {
         string       val = "";
-        for (int i = 0; i < strArray.Length; i++)
+        for (int i = 0; i < aGenerales.Length; i++)
         {
-           if (strArray[i] == cfinding)
+           if (aGenerales[i] == cfinding)
            {
-               val = strArray[i+1];
-           } //if (strArray[i] == cfinding)
-        } //for (int i = 0; i < strArray.Length; i++)
+               val = aGenerales[i+1];
+           } //if (aGenerales[i] == cfinding)
+        } //for (int i = 0; i < aGenerales.Length; i++)
         return val; 
     } //finditem string
     
@@ -747,14 +747,14 @@ public partial class wcfdi:ServicedComponent
 	    xdoc.XmlResolver = null;
 		xdoc.Load((this.myxml.IndexOf("\\") > 0 ? "" : this.mypathxml) + this.myxml);
 
-		XmlNamespaceManager xlmName = new XmlNamespaceManager(xdoc.NameTable);
-		xlmName.AddNamespace("cfdi", "http://www.sat.gob.mx/cfd/3");
-		xlmName.AddNamespace("tfd", "http://www.sat.gob.mx/TimbreFiscalDigital");
+		XmlNamespaceManager nsmgr = new XmlNamespaceManager(xdoc.NameTable);
+		nsmgr.AddNamespace("cfdi", "http://www.sat.gob.mx/cfd/3");
+		nsmgr.AddNamespace("tfd", "http://www.sat.gob.mx/TimbreFiscalDigital");
 		try { 
-			XmlNode Emisor = xdoc.SelectSingleNode("cfdi:Comprobante/cfdi:Emisor", xlmName);
+			XmlNode Emisor = xdoc.SelectSingleNode("cfdi:Comprobante/cfdi:Emisor", nsmgr);
 			__rfc = Emisor.Attributes["Rfc"].InnerText;
 			try { 
-				XmlNode TimbreFiscalDigital			= xdoc.SelectSingleNode("cfdi:Comprobante/cfdi:Complemento/tfd:TimbreFiscalDigital", xlmName);
+				XmlNode TimbreFiscalDigital			= xdoc.SelectSingleNode("cfdi:Comprobante/cfdi:Complemento/tfd:TimbreFiscalDigital", nsmgr);
 				myuuid								= TimbreFiscalDigital.Attributes["UUID"].InnerText;
 				val									= true;
 			} catch (Exception e) { 
@@ -793,9 +793,9 @@ public partial class wcfdi:ServicedComponent
 		else 
 			xdoc.Load((xml.IndexOf("\\") > 0 ? "" : this.mypathxml) + xml);
 
-		XmlNamespaceManager xlmName = new XmlNamespaceManager(xdoc.NameTable);
-		xlmName.AddNamespace("cfdi", "http://www.sat.gob.mx/cfd/3");
-		xlmName.AddNamespace("tfd", "http://www.sat.gob.mx/TimbreFiscalDigital");
+		XmlNamespaceManager nsmgr = new XmlNamespaceManager(xdoc.NameTable);
+		nsmgr.AddNamespace("cfdi", "http://www.sat.gob.mx/cfd/3");
+		nsmgr.AddNamespace("tfd", "http://www.sat.gob.mx/TimbreFiscalDigital");
 		int hmytoken				= (mytoken > 0 ? mytoken : 0);
 		int hmytokentimbrado		= (mytokentimbrado > 0 ? mytokentimbrado : 0);
 		clearValues();
@@ -807,7 +807,7 @@ public partial class wcfdi:ServicedComponent
 			myxmltext							= e.Message;
 		} //try
 		try { 
-			XmlNode Comprobante 				= xdoc.SelectSingleNode("cfdi:Comprobante", xlmName);
+			XmlNode Comprobante 				= xdoc.SelectSingleNode("cfdi:Comprobante", nsmgr);
 			totalroot							= Comprobante.Attributes["Total"].InnerText;
 			if(totalroot.Contains(".")) {
 				string[] arrdecimal				= totalroot.Split('.');
@@ -817,10 +817,10 @@ public partial class wcfdi:ServicedComponent
 				decimales						= decimales.Substring(0, 2);
 				totalroot						= totaldecimal + "." + decimales;
 			} //if(totalroot.Contains("."))
-			XmlNode Receptor 				= xdoc.SelectSingleNode("cfdi:Comprobante/cfdi:Receptor", xlmName);
+			XmlNode Receptor 				= xdoc.SelectSingleNode("cfdi:Comprobante/cfdi:Receptor", nsmgr);
 			receptorrfc						= Receptor.Attributes["Rfc"].InnerText;
 			// Extract the timbre fiscal digital
-			XmlNode TimbreFiscalDigital		= xdoc.SelectSingleNode("cfdi:Comprobante/cfdi:Complemento/tfd:TimbreFiscalDigital", xlmName);
+			XmlNode TimbreFiscalDigital		= xdoc.SelectSingleNode("cfdi:Comprobante/cfdi:Complemento/tfd:TimbreFiscalDigital", nsmgr);
 
 				mycadenaoriginal = ConvertXML();
 				mycodesha	= Seguridad.Generador.GetSHA256(mycadenaoriginal);

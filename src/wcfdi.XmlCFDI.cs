@@ -48,14 +48,14 @@ namespace garraRia
             nImpuestos = doc.CreateNode(XmlNodeType.Element, prefijo, "Impuestos", namespaceURI);
             nRetenciones = doc.CreateNode(XmlNodeType.Element, prefijo, "Retenciones", namespaceURI);
             nTraslados = doc.CreateNode(XmlNodeType.Element, prefijo, "Traslados", namespaceURI);
-            for (int i = 0; i < strArray.Length - 1; i++)
+            for (int i = 0; i < aGenerales.Length - 1; i++)
             {
-                if (strArray[i] == "Concepto")
-                    nConceptos.AppendChild(NodoCFDI(ref doc, "Concepto", strArray[i + 1], "ClaveProdServ", "NoIdentificacion", "Cantidad", "ClaveUnidad", "Unidad", "Descripcion", "ValorUnitario", "Importe", "Descuento"));
-                else if (strArray[i] == "Retencion")
-                    nRetenciones.AppendChild(NodoCFDI(ref doc, "Retencion", strArray[i + 1], "Impuesto", "Importe"));
-                else if (strArray[i] == "Traslado")
-                    nTraslados.AppendChild(NodoCFDI(ref doc, "Traslado", strArray[i + 1], "Impuesto", "TipoFactor", "TasaOCuota", "Importe"));
+                if (aGenerales[i] == "Concepto")
+                    nConceptos.AppendChild(NodoCFDI(ref doc, "Concepto", aGenerales[i + 1], "ClaveProdServ", "NoIdentificacion", "Cantidad", "ClaveUnidad", "Unidad", "Descripcion", "ValorUnitario", "Importe", "Descuento"));
+                else if (aGenerales[i] == "Retencion")
+                    nRetenciones.AppendChild(NodoCFDI(ref doc, "Retencion", aGenerales[i + 1], "Impuesto", "Importe"));
+                else if (aGenerales[i] == "Traslado")
+                    nTraslados.AppendChild(NodoCFDI(ref doc, "Traslado", aGenerales[i + 1], "Impuesto", "TipoFactor", "TasaOCuota", "Importe"));
             }
             nComprobante.AppendChild(nConceptos);
 

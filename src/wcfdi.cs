@@ -11,11 +11,11 @@ namespace garraRia
     public partial class wcfdi : ServicedComponent
     {
         [DllImport("qrcode.dll", CharSet = CharSet.Ansi)]
-        private static extern string FastQRCode(string param1, string param2);
+        private static extern string FastQRCode(string cadena, string archivo);
         [DllImport("qrcode.dll", CharSet = CharSet.Ansi)]
         private static extern string QRCodeLibVer();
 
-        private string[] strArray;
+        private string[] aGenerales;
 
         // ---- Especiales para ajustar formatos a proveedores
         public void dochedrahui(string chefile, string cTipo, string cTexto)
