@@ -24,7 +24,6 @@ namespace garraRia
             StringBuilder mydirectory = new StringBuilder(Path.GetDirectoryName(cfilebidimensional));
             StringBuilder myextension = new StringBuilder(Path.GetExtension(cfilebidimensional).ToUpper());
             StringBuilder mynewjpg = new StringBuilder( String.Format("{0}\\{1}.{2}", mydirectory,myfilename, "jpg"));
-            StringBuilder mynewbmp = new StringBuilder();
 
             using (System.Drawing.Image myimage = Image.FromStream(new MemoryStream(File.ReadAllBytes(cfilebidimensional))))
             using (FileStream myjpg = File.Create(mynewjpg.ToString())) myimage.Save(myjpg, System.Drawing.Imaging.ImageFormat.Jpeg);

@@ -160,7 +160,6 @@ namespace garraRia
                     {
                         XmlNodeList datos = doc.GetElementsByTagName("cfdi:Comprobante");
                         XmlNodeList Emisor = ((XmlElement)datos[0]).GetElementsByTagName("cfdi:Emisor");
-                        XmlNodeList Regimen = ((XmlElement)Emisor[0]).GetElementsByTagName("cfdi:Emisor");
                         XmlNodeList EDomicilio = ((XmlElement)Emisor[0]).GetElementsByTagName("cfdi:DomicilioFiscal");
                         XmlNodeList ExpedidoEn = ((XmlElement)Emisor[0]).GetElementsByTagName("cfdi:ExpedidoEn");
 
@@ -621,9 +620,7 @@ namespace garraRia
                 SrvInvoices.ComprobanteXML cfdi = new SrvInvoices.ComprobanteXML();
                 StringBuilder sbFilename = new StringBuilder(Path.GetFileName((this.myxml.IndexOf("\\") > 0 ? "" : mypathxml) + this.myxml));
                 StringBuilder sbPath = new StringBuilder(Path.GetDirectoryName((this.myxml.IndexOf("\\") > 0 ? "" : mypathxml) + this.myxml));
-                StringBuilder sbExtension = new StringBuilder(Path.GetExtension((this.myxml.IndexOf("\\") > 0 ? "" : mypathxml) + this.myxml).ToUpper());
                 StringBuilder sbNewFullName = new StringBuilder(string.Format("{0}\\{1}{2}", sbPath, "ONLY_", sbFilename));
-                StringBuilder sbMergeComprobantes = new StringBuilder();
                 File.Move((this.myxml.IndexOf("\\") > 0 ? "" : mypathxml) + this.myxml, sbNewFullName.ToString());  // Antes de consumir el servicio se hace un Respaldo del XML a sellar y/o timbrar
 
                 using (StreamReader reader = new StreamReader(sbNewFullName.ToString(), Encoding.UTF8))
@@ -640,11 +637,10 @@ namespace garraRia
                         garraRia.SrvInvoices.AdvertenciasValidacion avisos = cfdiClient.SellaTimbraXML(ref cfdi, this._RFC, Token, ref transaccion);
                         this.mytoken = (int)transaccion;
                         this.mytokentimbrado = this.mytoken;
-                        sbMergeComprobantes.Append(cfdi.DatosXML);
 
                         using (StreamWriter writer = new StreamWriter((this.myxml.IndexOf("\\") > 0 ? "" : mypathxml) + this.myxml, false, Encoding.UTF8))
                         {
-                            writer.Write(sbMergeComprobantes.ToString());
+                            writer.Write(cfdi.DatosXML);
                             writer.Flush();
                             writer.Close();
 

@@ -52,9 +52,7 @@ namespace garraRia
 
             System.Text.StringBuilder FileName  = new System.Text.StringBuilder(System.IO.Path.GetFileName (documentoAValidar));
             System.Text.StringBuilder Path      = new System.Text.StringBuilder(System.IO.Path.GetDirectoryName(documentoAValidar));
-            System.Text.StringBuilder Ext       = new System.Text.StringBuilder(System.IO.Path.GetExtension(documentoAValidar).ToUpper());
             System.Text.StringBuilder xmlbak    = new System.Text.StringBuilder(String.Format("{0}\\{1}{2}", Path.ToString(),"SEALLED_",FileName.ToString()));
-            System.Text.StringBuilder NewText   = new System.Text.StringBuilder();
       
             try
             {
@@ -86,12 +84,11 @@ namespace garraRia
 
                 mytoken = (int)transaccion;
                 mytokentimbrado = (int)transaccion;
-                NewText.Append(xmlComprobante.DatosXML);
 
                 // guarda el archivo
                 using (System.IO.StreamWriter sw = new System.IO.StreamWriter(documentoAValidar, false, System.Text.Encoding.UTF8))
                 {
-                    sw.Write(NewText.ToString());
+                    sw.Write(xmlComprobante.DatosXML);
                     sw.Flush();
                     sw.Close();
 
@@ -148,7 +145,6 @@ namespace garraRia
 
             System.Random myrandom = new System.Random();
             Int64 transaccion = myrandom.Next();
-            transaccion = myrandom.Next();
 
             string Sec_Token = string.Empty;
             Sec_Token = GarraRia.WS.Seguridad.Generador.Token(_RFC, INTEGRATOR_ID);
@@ -176,7 +172,6 @@ namespace garraRia
 
             System.Random myrandom = new System.Random();
             Int64 transaccion = myrandom.Next();
-            transaccion = myrandom.Next();
             string Sec_Token = string.Empty;
             Sec_Token = GarraRia.WS.Seguridad.Generador.Token(_RFC, INTEGRATOR_ID);
             // Cancelar (por WCF)
@@ -431,14 +426,12 @@ namespace garraRia
                     // Realizar la llamada al método de timbrado
                     ComprobanteXML comprobanterecuperado = proxy.ObtenerTimbrado(_RFC, Sec_Token, ref transaccion, mytransactionid, myuuid);
                     mytoken = (int)transaccion;
-                    StringBuilder NewText = new StringBuilder();
 
                     myobtenertimbrado = comprobanterecuperado.DatosXML;
-                    NewText.Append(comprobanterecuperado.DatosXML);
                     // guarda el archivo
                     using (System.IO.StreamWriter sw = new System.IO.StreamWriter((myxml.IndexOf("\\") > 0 ? "" : mypathxml) + myxml, false, System.Text.Encoding.UTF8))
                     {
-                        sw.Write(NewText.ToString());
+                        sw.Write(comprobanterecuperado.DatosXML);
                         sw.Close();
 
                         if (lOnly==false)

@@ -54,7 +54,7 @@ public partial class wcfdi:ServicedComponent
 
             convertjpeg();
 		} //if(extraetimbre(this.myxml) == true)
-		mytimbrado = (String.IsNullOrEmpty(myuuid) ? false : true);		
+		mytimbrado = !String.IsNullOrEmpty(myuuid);		
 
 		if(string.IsNullOrEmpty(myuuid)) {
 			myerror	= 71;
@@ -101,7 +101,7 @@ public partial class wcfdi:ServicedComponent
 
             convertjpeg();
 		} //if(extraetimbre32(this.myxml) == true)
-		mytimbrado = (String.IsNullOrEmpty(myuuid) ? false : true);		
+		mytimbrado = !String.IsNullOrEmpty(myuuid);		
 
 		if(string.IsNullOrEmpty(myuuid)) {
 			myerror	= 71;
@@ -349,8 +349,7 @@ public partial class wcfdi:ServicedComponent
 		System.Security.Cryptography.SHA256CryptoServiceProvider SHA256 = new System.Security.Cryptography.SHA256CryptoServiceProvider();
    		byte[] hash = SHA256.ComputeHash(originalBytes);
 		//convert the Base64 string from the XML to binary
-		byte[] sealedBytes = new byte[0];
-		sealedBytes = Convert.FromBase64String(sello);
+		byte[] sealedBytes = Convert.FromBase64String(sello);
 		//verify the sealed bytes against the hashed bytes
 		if(!cryptoKey.VerifyHash(hash, System.Security.Cryptography.CryptoConfig.MapNameToOID("SHA256"), sealedBytes)) return false;
    			

@@ -57,10 +57,6 @@ namespace garraRia
                 XmlDocument doc = new XmlDocument();
                 doc.Load((chefile.IndexOf("\\") > 0 ? "" : mypathxml) + chefile);
 
-                XmlNamespaceManager nsmgr = new XmlNamespaceManager(doc.NameTable);
-                nsmgr.AddNamespace("cfdi", "http://www.sat.gob.mx/cfd/3");
-                nsmgr.AddNamespace("tfd", "http://www.sat.gob.mx/TimbreFiscalDigital");
-
                 XmlNode docRoot = doc.DocumentElement;
 
                 nAddenda = doc.CreateNode(XmlNodeType.Element, "cfdi", "Addenda", namespaceURI);
@@ -130,10 +126,6 @@ namespace garraRia
 
             XmlDocument doc = new XmlDocument();
             doc.Load((emefile.IndexOf("\\") > 0 ? "" : mypathxml) + emefile);
-
-            XmlNamespaceManager nsmgr = new XmlNamespaceManager(doc.NameTable);
-            nsmgr.AddNamespace("cfdi", "http://www.sat.gob.mx/cfd/3");
-            nsmgr.AddNamespace("tfd", "http://www.sat.gob.mx/TimbreFiscalDigital");
 
             XmlNode docRoot = doc.DocumentElement;
 
@@ -212,10 +204,6 @@ namespace garraRia
 
             XmlDocument doc = new XmlDocument();
             doc.Load((sanfile.IndexOf("\\") > 0 ? "" : mypathxml) + sanfile);
-
-            XmlNamespaceManager nsmgr = new XmlNamespaceManager(doc.NameTable);
-            nsmgr.AddNamespace("cfdi", "http://www.sat.gob.mx/cfd/3");
-            nsmgr.AddNamespace("tfd", "http://www.sat.gob.mx/TimbreFiscalDigital");
 
             XmlNode docRoot = doc.DocumentElement;
 
@@ -332,10 +320,6 @@ namespace garraRia
             XmlDocument doc = new XmlDocument();
             doc.Load((amafile.IndexOf("\\") > 0 ? "" : mypathxml) + amafile);
 
-            XmlNamespaceManager nsmgr = new XmlNamespaceManager(doc.NameTable);
-            nsmgr.AddNamespace("cfdi", "http://www.sat.gob.mx/cfd/3");
-            nsmgr.AddNamespace("tfd", "http://www.sat.gob.mx/TimbreFiscalDigital");
-
             XmlNode docRoot = doc.DocumentElement;
 
             nAddenda = doc.CreateNode(XmlNodeType.Element, "cfdi", "Addenda", namespaceURI);
@@ -414,10 +398,6 @@ namespace garraRia
 
             XmlDocument doc = new XmlDocument();
             doc.Load((mabefile.IndexOf("\\") > 0 ? "" : mypathxml) + mabefile);
-
-            XmlNamespaceManager nsmgr = new XmlNamespaceManager(doc.NameTable);
-            nsmgr.AddNamespace("cfdi", "http://www.sat.gob.mx/cfd/3");
-            nsmgr.AddNamespace("tfd", "http://www.sat.gob.mx/TimbreFiscalDigital");
 
             XmlNode docRoot = doc.DocumentElement;
 
@@ -559,8 +539,7 @@ namespace garraRia
         // -----------Sellado y Timbrado-----
         public int dotimbraxml(string myxml2 = "")
         {
-            int myvalor = 0;
-            myvalor = doautosellado(myxml2);
+            int myvalor = doautosellado(myxml2);
             if (myvalor == 0)
             {
                 myvalor = dotimbra(myxml2, "SI");
@@ -660,8 +639,7 @@ namespace garraRia
                 return "";
             }
             clearValues();
-            string salida = "";
-            salida = "RFC: " + checkconfigitem("rfc", true) + "\r\n";
+            string salida = "RFC: " + checkconfigitem("rfc", true) + "\r\n";
             salida = salida + "EMISOR: " + checkconfigitem("nombre", true) + "\r\n";
             salida = salida + "No. de Certificado: " + checkconfigitem("nocertificado", true) + "\r\n";
             salida = salida + "Certificado: " + checkconfigitem("certificado", true) + "\r\n";
@@ -706,7 +684,7 @@ namespace garraRia
             else
             {
                 Timbra();
-                mytimbrado = (string.IsNullOrEmpty(myuuid) ? false : true);
+                mytimbrado = !string.IsNullOrEmpty(myuuid);
                 if (string.IsNullOrEmpty(myuuid))
                 {
                     myerror = 54;
@@ -756,7 +734,7 @@ namespace garraRia
             else
             {
                 SellaTimbra();
-                mytimbrado = (string.IsNullOrEmpty(myuuid) ? false : true);
+                mytimbrado = !string.IsNullOrEmpty(myuuid);
                 if (string.IsNullOrEmpty(myuuid))
                 {
                     myerror = 60;
@@ -811,7 +789,7 @@ namespace garraRia
             else
             {
                 SellaTimbra();
-                mytimbrado = (string.IsNullOrEmpty(myuuid) ? false : true);
+                mytimbrado = !string.IsNullOrEmpty(myuuid);
                 if (string.IsNullOrEmpty(myuuid))
                 {
                     myerror = 60;
